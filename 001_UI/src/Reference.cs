@@ -8,6 +8,106 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 
 
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Web.Services.WebServiceBindingAttribute(Name="TC2WebServiceSoap", Namespace="http://tempuri.org/")]
+public partial class TC2WebService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+    
+    public TC2WebService(string url) {
+        this.Url = url;
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetConfigurations", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public CMS_CONFIG[] GetConfigurations(string sessionId) {
+        object[] results = this.Invoke("GetConfigurations", new object[] {
+                    sessionId});
+        return ((CMS_CONFIG[])(results[0]));
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/AddConfiguration", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void AddConfiguration(string sessionId, CMS_CONFIG config) {
+        this.Invoke("AddConfiguration", new object[] {
+                    sessionId,
+                    config});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/UpdateConfiguration", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void UpdateConfiguration(string sessionId, CMS_CONFIG config) {
+        this.Invoke("UpdateConfiguration", new object[] {
+                    sessionId,
+                    config});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/DeleteConfiguration", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void DeleteConfiguration(string sessionId, CMS_CONFIG config) {
+        this.Invoke("DeleteConfiguration", new object[] {
+                    sessionId,
+                    config});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetConfigurationItems", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public CMS_CONFIGITEM[] GetConfigurationItems(string sessionId, string configGuid) {
+        object[] results = this.Invoke("GetConfigurationItems", new object[] {
+                    sessionId,
+                    configGuid});
+        return ((CMS_CONFIGITEM[])(results[0]));
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/AddConfigurationItem", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void AddConfigurationItem(string sessionId, CMS_CONFIGITEM item) {
+        this.Invoke("AddConfigurationItem", new object[] {
+                    sessionId,
+                    item});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/UpdateConfigurationItem", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void UpdateConfigurationItem(string sessionId, CMS_CONFIGITEM item) {
+        this.Invoke("UpdateConfigurationItem", new object[] {
+                    sessionId,
+                    item});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/DeleteConfigurationItem", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void DeleteConfigurationItem(string sessionId, CMS_CONFIGITEM item) {
+        this.Invoke("DeleteConfigurationItem", new object[] {
+                    sessionId,
+                    item});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetConfigurationRoles", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public CMS_CONFIGROLE[] GetConfigurationRoles(string sessionId, string configGuid) {
+        object[] results = this.Invoke("GetConfigurationRoles", new object[] {
+                    sessionId,
+                    configGuid});
+        return ((CMS_CONFIGROLE[])(results[0]));
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/AddConfigurationRole", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void AddConfigurationRole(string sessionId, CMS_CONFIGROLE role) {
+        this.Invoke("AddConfigurationRole", new object[] {
+                    sessionId,
+                    role});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/DeleteConfigurationRole", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public void DeleteConfigurationRole(string sessionId, CMS_CONFIGROLE role) {
+        this.Invoke("DeleteConfigurationRole", new object[] {
+                    sessionId,
+                    role});
+    }
+    
+    [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetWarningsForConfiguration", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+    public string[] GetWarningsForConfiguration(string sessionId, string configGuid) {
+        object[] results = this.Invoke("GetWarningsForConfiguration", new object[] {
+                    sessionId,
+                    configGuid});
+        return ((string[])(results[0]));
+    }
+}
+
+
 [System.SerializableAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
 [System.Diagnostics.DebuggerStepThroughAttribute()]

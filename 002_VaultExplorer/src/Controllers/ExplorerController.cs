@@ -631,5 +631,22 @@ namespace VaultExplorer.Controllers
         {
             return View("OpenDxpLink", (object)id);
         }
+
+        /// <summary>
+        /// The row of the current items/revisions model named by ViewBag.ItemForSelect, e.g.
+        /// "Type=Revision|RevisionGuid=B" names the row "Type=Revision|ItemGuid=A|RevisionGuid=B".
+        /// </summary>
+        public VaultItemsRevisionsViewModel GetSelectedItemRevision()
+        {
+            var itemForSelect = ViewBag.ItemForSelect as string;
+            var model = ViewData.Model as IEnumerable<VaultItemsRevisionsViewModel>;
+            if (string.IsNullOrEmpty(itemForSelect) || model == null)
+            {
+                return null;
+            }
+
+            var parts = itemForSelect.Split('|');
+            return model.FirstOrDefault(m => parts.All(p => m.GUID.Split('|').Contains(p)));
+        }
 	}
 }

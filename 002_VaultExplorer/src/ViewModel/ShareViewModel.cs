@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Web.Security;
 using Melnotro.Sdk.DxpAppServer;
 using Melnotro.Sdk.DxpAppServer.Web;
+using VaultServiceProxy = Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
 using VaultExplorer.Classes;
 using VaultExplorer.Models;
 

@@ -4,6 +4,7 @@ using Melnotro.DxpAppServer.Shell.Classes;
 using Melnotro.Sdk.DxpAppServer;
 using System.Linq;
 using DevExpress.Web.Mvc;
+using VaultServiceProxy = Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
 using VaultExplorer.Models;
 
 namespace VaultExplorer.ViewModel

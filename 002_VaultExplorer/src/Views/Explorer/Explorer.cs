@@ -185,7 +185,7 @@ WriteLiteral("    ");
 
             
             #line 47 "..\..\Views\Explorer\_Explorer.cshtml"
-Write(Html.Action("ContentLoader", new {isFirstLoad = true}));
+Write(Html.Action("ContentLoader", new {firstLoad = true}));
 
             
             #line default

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Web.Mvc;
 using Melnotro.DxpAppServer.Shell.Filters;
+using Melnotro.Sdk.DxpAppServer.Web;
 using Melnotro.DxpAppServer.TC2.UI.Classes;
 using Melnotro.DxpAppServer.TC2.UI.ViewModel;
 
