@@ -71,6 +71,7 @@ namespace VaultExplorer
             ModelBinders.Binders.DefaultBinder = new DevExpressEditorsBinder();
 
             Bootstrapper.Initialise();
+            App_Start.RazorGeneratorMvcStart.Start();
             NLogHelper.ConfigurateLogger("VaultExplorer");
             NLog.LogManager.GetCurrentClassLogger().Info("Application started");
 

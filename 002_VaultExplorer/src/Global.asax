@@ -1,0 +1,1 @@
+<%@ Application Codebehind="MvcApplication.cs" Inherits="VaultExplorer.MvcApplication" Language="C#" %>

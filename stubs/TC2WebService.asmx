@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Melnotro.DxpAppServer.Service.ConfigStore.TC2WebService, Stubs" %>
