@@ -118,6 +118,8 @@ namespace DXPServerSDK.Web
             if (user == null)
                 return Content(string.Format(Form, "Wrong user name or password", HttpUtility.HtmlAttributeEncode(returnUrl)), "text/html");
 
+            // Reads the forms settings (keys, timeout) even when this is the application's first request.
+            FormsAuthentication.Initialize();
             var ticket = new FormsAuthenticationTicket(1, user.UserName, DateTime.Now,
                 DateTime.Now.Add(FormsAuthentication.Timeout), false, IdsStore.OpenSession(user));
             Response.Cookies.Add(new HttpCookie(FormsAuthentication.FormsCookieName, FormsAuthentication.Encrypt(ticket)) { HttpOnly = true });
