@@ -169,7 +169,8 @@ namespace Tests
         {
             var share = program.Get("/Explorer/Share?sharingObjectGuid=" + Board);
             Assert.Contains("value=\"1\" checked", share);
-            Assert.Contains("data-guid=\"0B000000-0000-4000-8000-000000000001\" data-group=\"1\"", share);
+            Assert.Matches("data-group=\"1\">\\s*<td>Engineers</td>\\s*<td><input type=\"checkbox\" class=\"can-edit\"\\s*/>", share);
+            Assert.Matches("<td>jane</td>\\s*<td><input type=\"checkbox\" class=\"can-edit\" checked", share);
 
             var json = "{\"objectGuid\":\"" + Projects + "\",\"objectType\":\"Folder\",\"sharingLevel\":2,\"applyToChildren\":false," +
                        "\"trusteesList\":[{\"Guid\":\"0C000000-0000-4000-8000-000000000002\",\"IsGroup\":0,\"CanEdit\":true}]}";
