@@ -42,6 +42,10 @@ build() {
     cp -u 002_VaultExplorer/src/Views/ExplorerLight/*.cshtml 001_UI/src/Views/ExplorerLight/
     cp -u stubs/TC2WebService.asmx 001_UI/src/
     dotnet build Applications.slnx -nologo -v q
+    for app in 002_VaultExplorer 001_UI; do
+        mkdir -p "$app/Bin/VaultExplorerPlugins"
+        cp -u tests/ExamplePlugin/bin/VaultExplorerPlugins.ExamplePlugin.dll "$app/Bin/VaultExplorerPlugins/"
+    done
 }
 
 # Serves a web root through fastcgi-mono-server4 behind nginx, both on 127.0.0.1, until Ctrl-C.

@@ -224,6 +224,7 @@ var vaultExplorer = (function ($) {
             return false;
         })
         .on('click', '.open-revision', function () { self.openRevision($(this).data('guid')); return false; })
+        .on('click', '.open-plugin', function () { self.openPlugin(this); return false; })
         .on('click', '.remove-trustee', function () { $(this).closest('tr').remove(); return false; })
         .on('submit', '#ShareForm', function () {
             var $f = $(this), trustees = [];

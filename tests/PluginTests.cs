@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Reflection;
+using VaultExplorer.App_Start;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("VaultExplorer")]
+    public class PluginTests
+    {
+        private readonly VaultExplorerProgram program;
+
+        public PluginTests(VaultExplorerProgram program)
+        {
+            this.program = program;
+        }
+
+        [Fact]
+        public void PluginPaneListsThePluginForItsContentTypeAndShowsItsRegisteredContent()
+        {
+            var pane = program.Get("/Explorer/PluginsPane?RevisionGUID=B0000000-0000-4000-8000-000000000011");
+            Assert.Contains("data-plugin=\"VaultExplorerPlugins.ExamplePlugin\"", pane);
+            Assert.Contains(">Example pane</a>", pane);
+            Assert.DoesNotContain("Example pane", program.Get("/Explorer/PluginsPane?RevisionGUID=B0000000-0000-4000-8000-000000000051"));
+            Assert.Contains("Example pane of BOM-001-1", program.Get("/Explorer/Plugin?revisionGuid=B0000000-0000-4000-8000-000000000011&pluginName=VaultExplorerPlugins.ExamplePlugin"));
+        }
+
+        [Fact]
+        public void AnAssemblyWithoutAnAspectPluginClassIsSkipped()
+        {
+            Assert.Null(PluginAreaBootstrapper.GetPluginInterface(typeof(Melnotro.Vault.VaultStore).Assembly));
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "ExamplePlugin", "bin", "VaultExplorerPlugins.ExamplePlugin.dll");
+            Assert.Equal("Example pane", PluginAreaBootstrapper.GetPluginInterface(Assembly.LoadFrom(path)).PluginVisibleName);
+        }
+    }
+}
