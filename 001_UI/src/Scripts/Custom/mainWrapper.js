@@ -99,7 +99,7 @@ var mainWrapper = (function ($) {
             confGuid = confOf(this);
             popup('Add role', '/Home/AddVaultRole', null, function () {
                 var $select = $('#RoleGuid');
-                $.getJSON($('#RoleForm').data('groups-url')).done(function (groups) {
+                $.getJSON($('#RoleForm').data('groups-url'), { q: '' }).done(function (groups) {
                     groups.forEach(function (g) { $select.append($('<option>').val(g.id).text(g.name)); });
                 });
             });
