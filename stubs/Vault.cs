@@ -76,12 +76,10 @@ namespace Melnotro.Sdk.DxpAppServer
 
     public class VaultRequestOptions
     {
+        /// <summary>The in-memory vault always answers in full, so the options change nothing.</summary>
         public VaultRequestOptions(params VaultRequestOption[] options)
         {
-            Options = options;
         }
-
-        public VaultRequestOption[] Options { get; private set; }
     }
 
     public class DxpEnumerator<T, TProxy> : List<T> { }

@@ -107,7 +107,7 @@ var ASPxClientEdit = {
 };
 
 var vaultExplorer = (function ($) {
-    var self = {}, folderMenuGuid = null, rowMenuKey = null;
+    var self = {}, folderMenuGuid = null;
 
     function url(path) { return (window.vaultExplorerRoot || '/') + path; }
 
@@ -204,7 +204,6 @@ var vaultExplorer = (function ($) {
     };
 
     self.folderMenuGuid = function () { return folderMenuGuid; };
-    self.rowMenuKey = function () { return rowMenuKey; };
 
     $(document)
         .on('contextmenu', '#tvVaultFolders', function (ev) {
