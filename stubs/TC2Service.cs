@@ -132,15 +132,21 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
             return a.CONFIGGUID == b.CONFIGGUID && a.VAULTREVISIONGUID == b.VAULTREVISIONGUID;
         }
 
+        /// <summary>Gives the item its GUID and ties its attributes to it.</summary>
+        private static CMS_CONFIGITEM Own(CMS_CONFIGITEM item, string guid)
+        {
+            item.GUID = guid;
+            foreach (var attribute in item.Attributes ?? new CMS_CONFIGITEMATTRIBUTE[0])
+                attribute.CONFIGITEMGUID = guid;
+            return item;
+        }
+
         [WebMethod]
         public void AddConfigurationItem(string sessionId, CMS_CONFIGITEM item)
         {
             UserId(sessionId);
-            item.GUID = item.GUID ?? NewGuid();
-            foreach (var attribute in item.Attributes ?? new CMS_CONFIGITEMATTRIBUTE[0])
-                attribute.CONFIGITEMGUID = item.GUID;
             lock (Data)
-                Data.Items.Add(item);
+                Data.Items.Add(Own(item, item.GUID ?? NewGuid()));
         }
 
         [WebMethod]
@@ -150,10 +156,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
             lock (Data)
             {
                 var index = Data.Items.FindIndex(i => Same(i, item));
-                item.GUID = Data.Items[index].GUID;
-                foreach (var attribute in item.Attributes ?? new CMS_CONFIGITEMATTRIBUTE[0])
-                    attribute.CONFIGITEMGUID = item.GUID;
-                Data.Items[index] = item;
+                Data.Items[index] = Own(item, Data.Items[index].GUID);
             }
         }
 
