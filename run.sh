@@ -24,7 +24,6 @@ lay() {
     local s="$1/Scripts" n="$root/node_modules"
     mkdir -p "$s/Custom/jquery-tokeninput-master/src" "$s/Custom/jquery-tokeninput-master/styles" "$s/Custom/jackmoore-colorbox"
     cp -u "$n/jquery/dist/jquery.js" "$s/jquery-$(node -p "require('$n/jquery/package.json').version").js"
-    cp -u "$n/jquery-ui-dist/jquery-ui.js" "$s/jquery-ui-$(node -p "require('$n/jquery-ui-dist/package.json').version").js"
     cp -u "$n/jquery-validation/dist/jquery.validate.js" "$n/jquery-validation-unobtrusive/dist/jquery.validate.unobtrusive.js" \
        "$n/jquery-ajax-unobtrusive/dist/jquery.unobtrusive-ajax.js" "$s/"
     cp -u "$n/jquery-tokeninput/src/jquery.tokeninput.js" "$s/Custom/jquery-tokeninput-master/src/"
@@ -36,6 +35,7 @@ build() {
     install
     lay 002_VaultExplorer/src
     lay 001_UI/src
+    cp -u node_modules/jquery-ui-dist/jquery-ui.js "001_UI/src/Scripts/jquery-ui-$(node -p "require('./node_modules/jquery-ui-dist/package.json').version").js"
     # The TC2 UI serves VaultExplorer's views and hosts the TC2 service stand-in beside itself.
     mkdir -p 001_UI/src/Views/Explorer 001_UI/src/Views/ExplorerLight
     cp -u 002_VaultExplorer/src/Views/Explorer/*.cshtml 001_UI/src/Views/Explorer/
@@ -58,8 +58,8 @@ start() {
     cat > "$tmp/Ports.config" <<CONF
 <appSettings>
   <add key="VaultServiceUrl" value="http://127.0.0.1:$port/vault/" />
-  <add key="TC2ServiceUrl" value="http://127.0.0.1:$port/TC2WebService.asmx" />
   <add key="IndetityServiceUrl" value="http://127.0.0.1:$port/ids/" />
+$([ "$1" != 001_UI/src ] || echo "  <add key=\"TC2ServiceUrl\" value=\"http://127.0.0.1:$port/TC2WebService.asmx\" />")
 </appSettings>
 CONF
     cmp -s "$tmp/Ports.config" "$web/Ports.config" || cp "$tmp/Ports.config" "$web/Ports.config"

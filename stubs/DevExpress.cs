@@ -1,6 +1,7 @@
 // Stand-in for the DevExpress ASP.NET MVC extensions (not served by any registry): a plain renderer.
 // Html.DevExpress().TextBox/PopupControl/PopupMenu/LoadingPanel/TreeList run their settings lambdas and
-// write simple HTML; client-event handler names stay on the markup as data-ev-* attributes for the page script.
+// write simple HTML; client-event handler names stay on the markup as data-ev-* attributes, and GetScripts and
+// GetStyleSheets write the client side (DevExpress.js, DevExpress.css, embedded in this assembly).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,12 +23,12 @@ using Newtonsoft.Json;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { Default, True, False }
+    public enum DefaultBoolean { True }
 }
 
 namespace DevExpress.Web
 {
-    public enum AnimationType { None, Fade }
+    public enum AnimationType { Fade }
 }
 
 namespace DevExpress.Data
@@ -61,9 +62,9 @@ namespace DevExpress.Data.Linq.Helpers
 
 namespace DevExpress.Web.ASPxClasses
 {
-    public enum PopupAction { None, RightMouseClick }
-    public enum ColumnResizeMode { Disabled, NextColumn }
-    public enum ScrollBarMode { Hidden, Auto }
+    public enum PopupAction { RightMouseClick }
+    public enum ColumnResizeMode { NextColumn }
+    public enum ScrollBarMode { Auto }
 
     public class ASPxWebControl
     {
@@ -76,15 +77,15 @@ namespace DevExpress.Web.ASPxClasses
 
 namespace DevExpress.Web.ASPxPopupControl
 {
-    public enum CloseAction { None, CloseButton }
-    public enum PopupHorizontalAlign { NotSet, WindowCenter }
-    public enum PopupVerticalAlign { NotSet, WindowCenter }
-    public enum LoadContentViaCallback { None, OnFirstShow }
+    public enum CloseAction { CloseButton }
+    public enum PopupHorizontalAlign { WindowCenter }
+    public enum PopupVerticalAlign { WindowCenter }
+    public enum LoadContentViaCallback { OnFirstShow }
 }
 
 namespace DevExpress.Web.ASPxTreeList
 {
-    public enum TreeListExpandCollapseAction { Button, NodeDblClick }
+    public enum TreeListExpandCollapseAction { NodeDblClick }
 
     public class ASPxTreeList
     {
@@ -107,7 +108,6 @@ namespace DevExpress.Web.Mvc
         public MVCxTreeListNodeCollection ChildNodes { get; } = new MVCxTreeListNodeCollection();
         public object this[string fieldName]
         {
-            get { object v; return values.TryGetValue(fieldName, out v) ? v : null; }
             set { values[fieldName] = value; }
         }
     }
@@ -299,14 +299,18 @@ namespace DevExpress.Web.Mvc
 
         protected string Url(string contentPath)
         {
-            return string.IsNullOrEmpty(contentPath) ? string.Empty : UrlHelper.GenerateContentUrl(contentPath, ViewContext.HttpContext);
+            return UrlHelper.GenerateContentUrl(contentPath, ViewContext.HttpContext);
         }
 
         protected string CallbackUrl()
         {
-            if (Settings.CallbackRouteValues == null)
-                return string.Empty;
             return new UrlHelper(ViewContext.RequestContext).RouteUrl(new RouteValueDictionary(Settings.CallbackRouteValues));
+        }
+
+        /// <summary>The script that sets up the control's client object once its markup is in the page.</summary>
+        protected string Client()
+        {
+            return string.Format("<script>dx.init('{0}');</script>", Settings.Name);
         }
 
         protected string Open(string tag, string cssClass, string extra)
@@ -346,7 +350,7 @@ namespace DevExpress.Web.Mvc
                 CallbackUrl(), Settings.Width, Settings.Height)));
             writer.Write("<div class=\"dx-popup-header\">{0}<a href=\"#\" class=\"dx-popup-close\">&times;</a></div>",
                 HttpUtility.HtmlEncode(Settings.HeaderText));
-            writer.Write("<div class=\"dx-popup-content\"></div></div>");
+            writer.Write("<div class=\"dx-popup-content\"></div></div>" + Client());
         }
     }
 
@@ -362,7 +366,7 @@ namespace DevExpress.Web.Mvc
                 writer.Write("<li data-name=\"{0}\"{1}><img src=\"{2}\" alt=\"\" />{3}</li>", item.Name,
                     item.BeginGroup ? " class=\"dx-begin-group\"" : string.Empty, Url(item.Image.Url), HttpUtility.HtmlEncode(item.Text));
             }
-            writer.Write("</ul>");
+            writer.Write("</ul>" + Client());
         }
     }
 
@@ -372,7 +376,7 @@ namespace DevExpress.Web.Mvc
 
         protected override void Render(TextWriter writer)
         {
-            writer.Write(Open("div", "dx-loading", string.Format(" data-container=\"{0}\" style=\"display:none\"", Settings.ContainerElementID)));
+            writer.Write(Open("div", "dx-loading", " style=\"display:none\""));
             writer.Write("Loading&hellip;</div>");
         }
     }
@@ -399,9 +403,8 @@ namespace DevExpress.Web.Mvc
                 Settings.PreRender(treeList, EventArgs.Empty);
 
             var columns = Settings.Columns.Where(c => c.Visible).ToList();
-            writer.Write(Open("div", "dx-treelist", string.Format(" data-url=\"{0}\" data-cp=\"{1}\" data-focused=\"{2}\"", CallbackUrl(),
-                HttpUtility.HtmlAttributeEncode(JsonConvert.SerializeObject(properties.Properties)),
-                HttpUtility.HtmlAttributeEncode(treeList.FocusedNodeKey))));
+            writer.Write(Open("div", "dx-treelist", string.Format(" data-url=\"{0}\" data-cp=\"{1}\"", CallbackUrl(),
+                HttpUtility.HtmlAttributeEncode(JsonConvert.SerializeObject(properties.Properties)))));
             writer.Write("<table style=\"width:{0}\"><thead><tr>", Settings.Width);
             foreach (var column in columns)
                 writer.Write("<th style=\"width:{0}\">{1}</th>", column.Width, HttpUtility.HtmlEncode(column.Caption ?? column.FieldName));
@@ -410,25 +413,17 @@ namespace DevExpress.Web.Mvc
             foreach (var row in TreeOrder.Walk(rows, Settings.KeyFieldName, Settings.ParentFieldName, root, 0))
             {
                 var key = DataItemReader.Text(row.Key, Settings.KeyFieldName);
-                writer.Write("<tr data-key=\"{0}\" data-parent=\"{1}\" data-level=\"{2}\"{3}", HttpUtility.HtmlAttributeEncode(key),
-                    HttpUtility.HtmlAttributeEncode(DataItemReader.Text(row.Key, Settings.ParentFieldName)), row.Value,
+                writer.Write("<tr data-key=\"{0}\"{1}>", HttpUtility.HtmlAttributeEncode(key),
                     key == treeList.FocusedNodeKey ? " class=\"dx-focused\"" : string.Empty);
-                foreach (var hidden in Settings.Columns.Where(c => !c.Visible))
-                    writer.Write(" data-{0}=\"{1}\"", hidden.FieldName.ToLower(), HttpUtility.HtmlAttributeEncode(DataItemReader.Text(row.Key, hidden.FieldName)));
-                writer.Write(">");
                 foreach (var column in columns)
                 {
                     writer.Write(column == columns[0] ? "<td style=\"padding-left:{0}em\">" : "<td>", row.Value * 1.5);
-                    var template = column.DataCellTemplate ?? (column.FieldName != null ? Settings.DataCellTemplate : null);
-                    if (template != null)
-                        template(new TreeListDataCellTemplateContainer { DataItem = row.Key, Column = column });
-                    else
-                        writer.Write(HttpUtility.HtmlEncode(DataItemReader.Text(row.Key, column.FieldName)));
+                    (column.DataCellTemplate ?? Settings.DataCellTemplate)(new TreeListDataCellTemplateContainer { DataItem = row.Key, Column = column });
                     writer.Write("</td>");
                 }
                 writer.Write("</tr>");
             }
-            writer.Write("</tbody></table></div>");
+            writer.Write("</tbody></table></div>" + Client());
         }
     }
 }
@@ -476,6 +471,22 @@ namespace DevExpress.Web.Mvc.UI
         public TreeListExtension TreeList(Action<TreeListSettings> method)
         {
             return new TreeListExtension(Configure(method), html.ViewContext);
+        }
+
+        public MvcHtmlString GetScripts()
+        {
+            return Embedded("script", "DevExpress.js");
+        }
+
+        public MvcHtmlString GetStyleSheets()
+        {
+            return Embedded("style", "DevExpress.css");
+        }
+
+        private static MvcHtmlString Embedded(string tag, string file)
+        {
+            using (var reader = new StreamReader(typeof(ExtensionsFactory).Assembly.GetManifestResourceStream("Stubs." + file)))
+                return MvcHtmlString.Create(string.Format("<{0}>{1}</{0}>", tag, reader.ReadToEnd()));
         }
     }
 

@@ -20,11 +20,7 @@ namespace RazorGenerator.Mvc
                 .Select(t => new { Type = t, Attribute = t.GetCustomAttribute<PageVirtualPathAttribute>() })
                 .Where(m => m.Attribute != null)
                 .ToDictionary(m => m.Attribute.VirtualPath, m => m.Type, StringComparer.OrdinalIgnoreCase);
-            AreaViewLocationFormats = AreaPartialViewLocationFormats = AreaMasterLocationFormats =
-                new[] { "~/Areas/{2}/Views/{1}/{0}.cshtml", "~/Areas/{2}/Views/Shared/{0}.cshtml" };
-            ViewLocationFormats = PartialViewLocationFormats = MasterLocationFormats =
-                new[] { "~/Views/{1}/{0}.cshtml", "~/Views/Shared/{0}.cshtml" };
-            FileExtensions = new[] { "cshtml" };
+            ViewLocationFormats = PartialViewLocationFormats = new[] { "~/Views/{1}/{0}.cshtml", "~/Views/Shared/{0}.cshtml" };
         }
 
         public bool UsePhysicalViewsIfNewer { get; set; }

@@ -1,12 +1,10 @@
 // Stand-in for the maker's application-server shell and its configuration library (Melnotro.DxpAppServer.Shell.*,
 // Melnotro.NetConfiguration.Classes): routes, filters, bundles, embedded content, helpers, logging and error handling.
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Web;
-using System.Web.Caching;
 using System.Web.Configuration;
 using System.Web.Hosting;
 using System.Web.Mvc;
@@ -95,11 +93,6 @@ namespace Melnotro.DxpAppServer.Shell.Classes.Bundles
         public override VirtualDirectory GetDirectory(string virtualDir)
         {
             return files.GetDirectory(virtualDir);
-        }
-
-        public override CacheDependency GetCacheDependency(string virtualPath, IEnumerable dependencies, DateTime start)
-        {
-            return Embedded(virtualPath) != null ? null : files.GetCacheDependency(virtualPath, dependencies, start);
         }
 
         private class EmbeddedFile : VirtualFile

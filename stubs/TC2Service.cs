@@ -12,10 +12,6 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
     {
         public string GUID { get; set; }
         public string HRID { get; set; }
-        public DateTime CREATEDAT { get; set; }
-        public string CREATEDBYGUID { get; set; }
-        public DateTime LASTMODIFIEDAT { get; set; }
-        public string LASTMODIFIEDBYGUID { get; set; }
         public string DESCRIPTION { get; set; }
     }
 
@@ -86,8 +82,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void AddConfiguration(string sessionId, CMS_CONFIG config)
         {
-            config.CREATEDBYGUID = config.LASTMODIFIEDBYGUID = UserId(sessionId);
-            config.CREATEDAT = config.LASTMODIFIEDAT = DateTime.Now;
+            UserId(sessionId);
             lock (Data)
                 Data.Configs.Add(config);
         }
@@ -95,14 +90,12 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void UpdateConfiguration(string sessionId, CMS_CONFIG config)
         {
-            var userId = UserId(sessionId);
+            UserId(sessionId);
             lock (Data)
             {
                 var stored = Data.Configs.First(c => c.GUID == config.GUID);
                 stored.HRID = config.HRID;
                 stored.DESCRIPTION = config.DESCRIPTION;
-                stored.LASTMODIFIEDAT = DateTime.Now;
-                stored.LASTMODIFIEDBYGUID = userId;
             }
         }
 
@@ -180,7 +173,6 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         public void AddConfigurationRole(string sessionId, CMS_CONFIGROLE role)
         {
             UserId(sessionId);
-            role.GUID = role.GUID ?? NewGuid();
             lock (Data)
                 Data.Roles.Add(role);
         }

@@ -457,24 +457,27 @@ namespace Melnotro.Sdk.DxpAppServer
         public ALU_SearchResult ALU_SearchVault(string query, ALU_SearchScope scope)
         {
             Func<string, bool> hit = s => s != null && s.IndexOf(query ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0;
+            // A folder or item was last modified when its newest revision was made.
+            Func<IEnumerable<VaultItemRevision>, DateTime> newest = list => list.Select(r => r.CreatedAt).DefaultIfEmpty().Max();
+            var revisions = GetItemRevisions(string.Empty);
             var found = new List<ALU_SearchItem>();
             if (scope.Folders)
                 found.AddRange(GetAllFolders().Where(f => hit(f.HRID) || hit(f.Description)).Select(f => SearchItem("Folder", f.GUID, f.HRID,
-                    "Description=" + f.Description, "FolderTypeGUID=" + f.FolderTypeGUID)));
+                    newest(revisions.Where(r => r.FolderGUID == f.GUID)), "Description=" + f.Description, "FolderTypeGUID=" + f.FolderTypeGUID)));
             if (scope.Items)
                 found.AddRange(GetItems(string.Empty, null).Where(m => hit(m.HRID) || hit(m.Description)).Select(m => SearchItem("Item", m.GUID, m.HRID,
-                    "Description=" + m.Description, "FolderGUID=" + m.FolderGUID, "ContentTypeGUID=" + m.ContentTypeGUID)));
+                    newest(m.Revisions), "Description=" + m.Description, "FolderGUID=" + m.FolderGUID, "ContentTypeGUID=" + m.ContentTypeGUID)));
             if (scope.ItemRevisions)
-                found.AddRange(GetItemRevisions(string.Empty).Where(r => hit(r.HRID) || hit(r.Description)).Select(r => SearchItem("ItemRevision", r.GUID, r.HRID,
-                    "Description=" + r.Description, "Comment=" + r.Comment, "FolderGUID=" + r.FolderGUID, "ContentTypeGUID=" + r.ContentTypeGUID)));
+                found.AddRange(revisions.Where(r => hit(r.HRID) || hit(r.Description)).Select(r => SearchItem("ItemRevision", r.GUID, r.HRID,
+                    r.CreatedAt, "Description=" + r.Description, "Comment=" + r.Comment, "FolderGUID=" + r.FolderGUID, "ContentTypeGUID=" + r.ContentTypeGUID)));
             return new ALU_SearchResult { SearchItems = found.Take(scope.MaxOccurrences).ToArray() };
         }
 
-        private static ALU_SearchItem SearchItem(string objectClass, string guid, string hrid, params string[] parameters)
+        private static ALU_SearchItem SearchItem(string objectClass, string guid, string hrid, DateTime modified, params string[] parameters)
         {
             var list = new _StringList();
             list.AddRange(parameters);
-            return new ALU_SearchItem { ObjectClass = objectClass, GUID = guid, HRID = hrid, Parameters = list, LastModifiedAt = VaultStore.Loaded };
+            return new ALU_SearchItem { ObjectClass = objectClass, GUID = guid, HRID = hrid, Parameters = list, LastModifiedAt = modified };
         }
     }
 }
@@ -503,7 +506,6 @@ namespace Melnotro.Vault
     public static class VaultStore
     {
         public static readonly object Sync = new object();
-        public static readonly DateTime Loaded = DateTime.Now;
         private static readonly Lazy<VaultSeed> data = new Lazy<VaultSeed>(() => SeedFile.Read<VaultSeed>("vault.json"));
         private static readonly Regex Condition = new Regex(@"(\w+)\s*=\s*'((?:[^']|'')*)'");
 

@@ -99,8 +99,7 @@ namespace Tests
         {
             var head = program.Get("/Explorer/ItemsRevisionsHead?folderGUID=" + Board + "&hash=%23Revision/" + Bom1Rev1);
             Assert.Contains("<h2>Controller Board</h2>", head);
-            Assert.Contains("data-focused=\"Type=Revision|ItemGuid=" + Bom1 + "|RevisionGuid=" + Bom1Rev1 + "\"", head);
-            Assert.Contains("class=\"dx-focused\"", head);
+            Assert.Contains("data-key=\"Type=Revision|ItemGuid=" + Bom1 + "|RevisionGuid=" + Bom1Rev1 + "\" class=\"dx-focused\"", head);
             Assert.Contains("link-to-download-revision", head);
 
             var tree = program.Html("/Explorer/VaultItemsRevisions", "FolderGUID", Board, "ContentTypeGUID", "");
@@ -116,16 +115,20 @@ namespace Tests
             Assert.Contains("BOM-001-1</a>", item);
             Assert.Contains("Controller Board</a>", item);
             Assert.Contains("BOM-001-2</a>", program.Get("/Explorer/SingleRevision?guid=B0000000-0000-4000-8000-000000000012"));
-            Assert.Equal(HttpStatusCode.InternalServerError, program.Client.GetAsync("/Explorer/SingleItem?guid=").Result.StatusCode);
+            Assert.Equal("Item Guid is empty!", program.Client.GetAsync("/Explorer/SingleItem?guid=").Result.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]
         public void DeleteAnItemAndARevision()
         {
+            // The page reloads the list through ItemsRevisionsHead after a delete.
+            const string Library = "/Explorer/ItemsRevisionsHead?folderGUID=F0000000-0000-4000-8000-000000000004";
+            Assert.Contains("DOC-002", program.Get(Library));
             Assert.True((bool)program.Json("/Explorer/DeleteItem", "Guid", "A0000000-0000-4000-8000-000000000005")["success"]);
-            Assert.DoesNotContain("DOC-002", program.Html("/Explorer/VaultItemsRevisions", "FolderGUID", "F0000000-0000-4000-8000-000000000004"));
+            Assert.DoesNotContain("DOC-002", program.Get(Library));
+            Assert.Contains("DOC-001-1", program.Get("/Explorer/ItemsRevisionsHead?folderGUID=" + Board));
             Assert.True((bool)program.Json("/Explorer/DeleteRevision", "Guid", "B0000000-0000-4000-8000-000000000041")["success"]);
-            Assert.DoesNotContain("DOC-001-1", program.Html("/Explorer/VaultItemsRevisions", "FolderGUID", Board));
+            Assert.DoesNotContain("DOC-001-1", program.Get("/Explorer/ItemsRevisionsHead?folderGUID=" + Board));
             Assert.Equal("Item Guid is empty!", (string)program.Json("/Explorer/DeleteItem", "Guid", "")["message"]);
             Assert.False((bool)program.Json("/Explorer/DeleteRevision", "Guid", "")["success"]);
         }

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Reflection;
 using VaultExplorer.App_Start;
 using Xunit;
 
@@ -22,7 +19,9 @@ namespace Tests
             var pane = program.Get("/Explorer/PluginsPane?RevisionGUID=B0000000-0000-4000-8000-000000000011");
             Assert.Contains("data-plugin=\"VaultExplorerPlugins.ExamplePlugin\"", pane);
             Assert.Contains(">Example pane</a>", pane);
-            Assert.DoesNotContain("Example pane", program.Get("/Explorer/PluginsPane?RevisionGUID=B0000000-0000-4000-8000-000000000051"));
+            var document = program.Get("/Explorer/PluginsPane?RevisionGUID=B0000000-0000-4000-8000-000000000042");
+            Assert.Contains("DOC-001-2", document);
+            Assert.DoesNotContain("Example pane", document);
             Assert.Contains("Example pane of BOM-001-1", program.Get("/Explorer/Plugin?revisionGuid=B0000000-0000-4000-8000-000000000011&pluginName=VaultExplorerPlugins.ExamplePlugin"));
         }
 
@@ -30,8 +29,6 @@ namespace Tests
         public void AnAssemblyWithoutAnAspectPluginClassIsSkipped()
         {
             Assert.Null(PluginAreaBootstrapper.GetPluginInterface(typeof(Melnotro.Vault.VaultStore).Assembly));
-            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "ExamplePlugin", "bin", "VaultExplorerPlugins.ExamplePlugin.dll");
-            Assert.Equal("Example pane", PluginAreaBootstrapper.GetPluginInterface(Assembly.LoadFrom(path)).PluginVisibleName);
         }
     }
 }

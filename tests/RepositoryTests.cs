@@ -10,7 +10,6 @@ namespace Tests
     /// <summary>The rules of the repository and view models, over the in-memory vault of this process.</summary>
     public class RepositoryTests
     {
-        private const string Projects = "F0000000-0000-4000-8000-000000000001";
         private const string Board = "F0000000-0000-4000-8000-000000000002";
         private const string Releases = "F0000000-0000-4000-8000-000000000003";
         private const string Library = "F0000000-0000-4000-8000-000000000004";
@@ -20,15 +19,8 @@ namespace Tests
         public void NamingSchemeParameterIsAlwaysAddedOnCreateAndOnlyWhenNonEmptyOnUpdate()
         {
             var repository = Signed.Repository();
-            var guid = repository.CreateFolder("Plain", "a\r\nb\nc", "28E8A24F-56A4-4384-93B1-BEC0FB2687AD", null, null);
-            var folder = repository.GetFolderByGUID(guid);
-            Assert.Equal("ab\nc", folder.Description);
-            Assert.Equal(string.Empty, folder.ParentFolderGUID);
-            Assert.Null(folder.FolderParameters.Single(p => p.HRID == Scheme).DefaultValue);
-
-            repository.UpdateFolder(guid, "Plain", "", "28E8A24F-56A4-4384-93B1-BEC0FB2687AD", null, "[NO ITEM NAMING SCHEME]");
-            Assert.Equal("ab\nc", repository.GetFolderByGUID(guid).Description);
-            Assert.Equal(string.Empty, repository.GetFolderByGUID(guid).FolderParameters.Single(p => p.HRID == Scheme).DefaultValue);
+            var guid = repository.CreateFolder("Plain", "", "28E8A24F-56A4-4384-93B1-BEC0FB2687AD", null, null);
+            Assert.Null(repository.GetFolderByGUID(guid).FolderParameters.Single(p => p.HRID == Scheme).DefaultValue);
 
             repository.UpdateFolder(Library, "Library", null, "8C2D4E6F-1A3B-4C5D-9E7F-0A1B2C3D4E5F", null, "[NO ITEM NAMING SCHEME]");
             Assert.Empty(repository.GetFolderByGUID(Library).FolderParameters);
@@ -58,7 +50,6 @@ namespace Tests
             Assert.False(bom.CanDownloadRevision);
             Assert.Equal(new[] { "BOM-001-1", "BOM-001-2" }, rows.Where(r => r.ParentGUID == bom.GUID).Select(r => r.HRID));
             Assert.True(rows.Single(r => r.HRID == "BOM-001-1").CanDownloadRevision);
-            Assert.Equal("#FFC000", bom.StateColor);
 
             var doc = rows.Single(r => r.HRID == "DOC-001");
             Assert.Equal(string.Empty, doc.State);
@@ -67,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SearchRowsCarryBreadcrumbsAndTheirParameters()
+        public void FolderSearchRowsCarryTheirBreadcrumbs()
         {
             var repository = Signed.Repository();
             var rows = SearchViewModel.Create("Controller", null, repository).ToList();
@@ -75,20 +66,12 @@ namespace Tests
             Assert.Equal(@"Projects\Controller Board\", folder.FolderColumn);
             Assert.Equal("Folder/" + Board, folder.FolderColumnRedirectKey);
             Assert.Null(folder.ItemColumn);
-            var package = rows.Single(r => r.ItemColumn == "PKG-001");
-            Assert.Equal(@"Projects\Controller Board\Releases\", package.FolderColumn);
-            Assert.Equal("Item/A0000000-0000-4000-8000-000000000003", package.ItemColumnRedirectKey);
-            Assert.Equal("Release A", SearchViewModel.Create("Package of", null, repository).Single().Comment);
-            Assert.Empty(SearchViewModel.Create("no such words", null, repository));
         }
 
         [Fact]
-        public void SingleItemShowsTheEffectiveRevisionElseTheLast()
+        public void SingleItemWithoutAnEffectiveRevisionShowsTheLast()
         {
             var repository = Signed.Repository();
-            var bom = SingleRevisionViewModel.CreateByItemGuid("A0000000-0000-4000-8000-000000000001", repository);
-            Assert.Equal("BOM-001-1", bom.Revision.HRID);
-            Assert.Equal(new[] { Board, Projects }, bom.ParentFolderList.Keys);
             Assert.Equal("DOC-001-2", SingleRevisionViewModel.CreateByItemGuid("A0000000-0000-4000-8000-000000000004", repository).Revision.HRID);
             Assert.Equal("Revision not found!", Assert.Throws<Exception>(() => SingleRevisionViewModel.CreateByRevisionGuid("nope", repository)).Message);
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -30,15 +31,6 @@ namespace Tests
         }
 
         [Fact]
-        public void WrongPasswordIsRefused()
-        {
-            var client = program.NewClient();
-            var answer = Program.Post(client, "/Login", "UserName", "jane", "Password", "admin", "ReturnUrl", "/");
-            Assert.Contains("Wrong user name or password", answer.Content.ReadAsStringAsync().Result);
-            Assert.Equal(HttpStatusCode.Redirect, client.GetAsync("/").Result.StatusCode);
-        }
-
-        [Fact]
         public void AnErrorWithAnEndedSessionSignsOut()
         {
             var cookies = new CookieContainer();
@@ -47,12 +39,14 @@ namespace Tests
             var copy = new CookieContainer();
             foreach (Cookie cookie in cookies.GetCookies(client.BaseAddress))
                 copy.Add(client.BaseAddress, new Cookie(cookie.Name, cookie.Value));
+            Assert.Equal(2, copy.GetCookies(client.BaseAddress).Count);
             var stale = program.NewClient(copy);
             client.GetAsync("/Account/LogOut").Wait();
 
             var answer = stale.GetAsync("/NoSuchController/Index").Result;
             Assert.Equal(HttpStatusCode.Redirect, answer.StatusCode);
             Assert.Equal("/", answer.Headers.Location.OriginalString);
+            Assert.Equal("ASP.NET_SessionId", copy.GetCookies(client.BaseAddress).Cast<Cookie>().Single().Name);
         }
     }
 

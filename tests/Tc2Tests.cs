@@ -58,25 +58,25 @@ namespace Tests
             var editor = program.SignIn("jane", "jane");
             var shared = Create(editor, "Shared");
             Text(editor, "/Home/SaveConfiguration", "guid", shared);
+            var kept = Create(editor, "Kept");
+            Text(editor, "/Home/SaveConfiguration", "guid", kept);
             var gone = Create(editor, "Gone");
             Text(editor, "/Home/SaveConfiguration", "guid", gone);
             var unsaved = Create(watcher, "Unsaved");
-            Text(watcher, "/Home/EditConf", "guid", Stored, "hrid", "Edited here", "description", "");
+            Text(watcher, "/Home/EditConf", "guid", kept, "hrid", "Edited here", "description", "");
             Assert.Contains("Shared", Text(watcher, "/Home/GetConfigurations"));
 
             Text(editor, "/Home/EditConf", "guid", shared, "hrid", "Shared renamed", "description", "");
             Text(editor, "/Home/SaveConfiguration", "guid", shared);
             Text(editor, "/Home/RemoveConfiguration", "guid", gone);
-            Text(editor, "/Home/EditConf", "guid", Stored, "hrid", "Edited there", "description", "");
-            Text(editor, "/Home/SaveConfiguration", "guid", Stored);
+            Text(editor, "/Home/EditConf", "guid", kept, "hrid", "Edited there", "description", "");
+            Text(editor, "/Home/SaveConfiguration", "guid", kept);
 
             var list = Text(watcher, "/Home/GetConfigurations");
             Assert.Contains("Shared renamed", list);
-            Assert.DoesNotContain("Gone", list);
+            Assert.DoesNotContain(gone, list);
             Assert.Contains("data-guid=\"" + unsaved + "\"", list);
             Assert.Contains("Edited here", list);
-            Text(editor, "/Home/EditConf", "guid", Stored, "hrid", "Controller Config", "description", "Stored configuration");
-            Text(editor, "/Home/SaveConfiguration", "guid", Stored);
         }
 
         [Fact]
@@ -129,13 +129,20 @@ namespace Tests
         }
 
         [Fact]
-        public void RemovedItemIsMarkedForDeletion()
+        public void RemovedItemIsMarkedForDeletionAndDeletedOnSave()
         {
             var client = program.SignIn("admin", "admin");
-            Assert.True((bool)Json(client, "/Home/RemoveConfigItemFromConf", "confGuid", Stored, "revisionGuid", Bom1Rev1)["success"]);
-            var conf = Configuration(client, Stored);
-            Assert.DoesNotContain(Bom1Rev1, conf);
+            var guid = Create(client, "Item removed");
+            Json(client, "/Home/AddConfigItemsToConf", "confGuid", guid, "revisionGuids", DocRev);
+            Json(client, "/Home/SaveConfiguration", "guid", guid);
+            Assert.Contains(DocRev, Configuration(program.SignIn("jane", "jane"), guid));
+
+            Assert.True((bool)Json(client, "/Home/RemoveConfigItemFromConf", "confGuid", guid, "revisionGuid", DocRev)["success"]);
+            var conf = Configuration(client, guid);
+            Assert.DoesNotContain(DocRev, conf);
             Assert.Contains("(not saved)", conf);
+            Json(client, "/Home/SaveConfiguration", "guid", guid);
+            Assert.DoesNotContain(DocRev, Configuration(program.SignIn("jane", "jane"), guid));
         }
 
         [Fact]
@@ -143,15 +150,18 @@ namespace Tests
         {
             var client = program.SignIn("admin", "admin");
             Assert.Contains("id=\"RoleForm\"", client.GetStringAsync("/Home/AddVaultRole").Result);
-            Json(client, "/Home/AddRoleToConf", "confGuid", Stored, "roleGuid", Purchasing);
-            Assert.Contains("Purchasing <a", Configuration(client, Stored));
-            Json(client, "/Home/RemoveRoleFromConf", "confGuid", Stored, "roleGuid", Purchasing);
-            Json(client, "/Home/RemoveRoleFromConf", "confGuid", Stored, "roleGuid", Engineers);
-            var conf = Configuration(client, Stored);
+            var guid = Create(client, "Roles removed");
+            Json(client, "/Home/AddRoleToConf", "confGuid", guid, "roleGuid", Engineers);
+            Json(client, "/Home/SaveConfiguration", "guid", guid);
+            Json(client, "/Home/AddRoleToConf", "confGuid", guid, "roleGuid", Purchasing);
+            Assert.Contains("Purchasing <a", Configuration(client, guid));
+            Json(client, "/Home/RemoveRoleFromConf", "confGuid", guid, "roleGuid", Purchasing);
+            Json(client, "/Home/RemoveRoleFromConf", "confGuid", guid, "roleGuid", Engineers);
+            var conf = Configuration(client, guid);
             Assert.DoesNotContain("Purchasing <a", conf);
             Assert.DoesNotContain("Engineers <a", conf);
-            Json(client, "/Home/AddRoleToConf", "confGuid", Stored, "roleGuid", Engineers);
-            Assert.Contains("Engineers <a", Configuration(client, Stored));
+            Json(client, "/Home/SaveConfiguration", "guid", guid);
+            Assert.DoesNotContain("Engineers <a", Configuration(program.SignIn("jane", "jane"), guid));
         }
 
         [Fact]
@@ -159,11 +169,11 @@ namespace Tests
         {
             var client = program.SignIn("admin", "admin");
             var guid = Create(client, "Saved");
-            Json(client, "/Home/AddConfigItemsToConf", "confGuid", guid, "revisionGuids", DocRev);
             var saved = Json(client, "/Home/SaveConfiguration", "guid", guid);
             Assert.Equal("Ok", (string)saved["status"]);
-            Assert.Equal("The configuration has no roles", (string)saved["warnings"]);
+            Assert.Equal(2, ((string)saved["warnings"]).Split('\n').Length);
 
+            Json(client, "/Home/AddConfigItemsToConf", "confGuid", guid, "revisionGuids", DocRev);
             Json(client, "/Home/AddRoleToConf", "confGuid", guid, "roleGuid", Purchasing);
             Json(client, "/Home/ChangeConfigItemsRequiredParam", "confGuid", guid, "revisionGuid", DocRev);
             Assert.Equal(string.Empty, (string)Json(client, "/Home/SaveConfiguration", "guid", guid)["warnings"]);
@@ -196,7 +206,9 @@ namespace Tests
             Json(client, "/Home/SaveConfiguration", "guid", guid);
             Assert.Equal("Ok", (string)Json(client, "/Home/RemoveConfiguration", "guid", guid)["status"]);
             Assert.DoesNotContain(guid, Text(program.SignIn("jane", "jane"), "/Home/GetConfigurations"));
-            Assert.Equal("Ok", (string)Json(client, "/Home/RemoveConfiguration", "guid", Create(client, "Unsaved"))["status"]);
+            var unsaved = Create(client, "Unsaved");
+            Assert.Equal("Ok", (string)Json(client, "/Home/RemoveConfiguration", "guid", unsaved)["status"]);
+            Assert.DoesNotContain(unsaved, Text(client, "/Home/GetConfigurations"));
         }
     }
 }

@@ -6,13 +6,13 @@ var mainWrapper = (function ($) {
 
     function popup(title, url, data, init) {
         $('#tc2Popup .title').text(title);
-        $('#tc2Popup .dx-popup-content').load(url, data, function () {
+        $('#tc2Popup .content').load(url, data, function () {
             $('#tc2Popup').show();
             if (init) init();
         });
     }
 
-    function closePopup() { $('#tc2Popup').hide().find('.dx-popup-content').empty(); }
+    function closePopup() { $('#tc2Popup').hide().find('.content').empty(); }
 
     self.list = function () {
         $.post($('#configurations').data('url')).done(function (html) { $('#configurations').html(html); });
@@ -40,6 +40,7 @@ var mainWrapper = (function ($) {
     }
 
     $(document)
+        .on('click', '#tc2Popup .close', function () { closePopup(); return false; })
         .on('click', '#createConfiguration', function () { popup('Create configuration', $(this).data('url')); })
         .on('click', '.edit-configuration', function () {
             popup('Edit configuration', '/Home/EditConfigurationPopupControl', { guid: confOf(this) });
@@ -75,10 +76,7 @@ var mainWrapper = (function ($) {
         })
         .on('click', '.add-items', function () {
             confGuid = confOf(this);
-            popup('Add vault items', '/Home/GetVaultExplorer', { contentTypeGUID: '' }, function () {
-                dx.init('#tc2Popup');
-                vaultExplorer.fill();
-            });
+            popup('Add vault items', '/Home/GetVaultExplorer', { contentTypeGUID: '' }, vaultExplorer.fill);
         })
         .on('click', '.add-bom', function () {
             confGuid = confOf(this);

@@ -1,140 +1,38 @@
-// VaultExplorer page script: the client side of the controls the views render (popups, menus, tree list,
-// text box: their client-event handlers are named in data-ev-* attributes) and the explorer's own handlers.
-var dx = (function ($) {
-    function handler(el, name) {
-        var code = $(el).attr('data-ev-' + name.toLowerCase());
-        if (!code) return null;
-        return /^\s*function/.test(code) ? eval('(' + code + ')') : code.split('.').reduce(function (o, k) { return o && o[k]; }, window);
-    }
-
-    function fire(el, name, e) {
-        var f = handler(el, name);
-        if (f) f(control(el), e || {});
-        return e;
-    }
-
-    function load(el, url, params, done) {
-        var e = fire(el, 'BeginCallback', { customArgs: params || {} });
-        $.ajax({ url: url, type: $(el).is('.dx-treelist') ? 'POST' : 'GET', data: e.customArgs, traditional: true }).done(function (html) {
-            done(html);
-            fire(el, 'EndCallback');
-        });
-    }
-
-    function control(el) {
-        var $el = $(el), id = el.id;
-        if ($el.data('dx')) return $el.data('dx');
-        var c = { name: id, GetMainElement: function () { return document.getElementById(id); } };
-        if ($el.is('.dx-popup')) {
-            c.Show = function () { this.PerformCallback(); };
-            c.PerformCallback = function (args) {
-                var $p = $('#' + id);
-                load($p[0], $p.data('url'), args, function (html) {
-                    $p.find('.dx-popup-content').html(html);
-                    $p.show();
-                });
-            };
-            c.Hide = function () { $('#' + id).hide(); fire(document.getElementById(id), 'CloseUp'); };
-        } else if ($el.is('.dx-menu')) {
-            c.ShowAtPos = function (x, y) { fire(el, 'PopUp'); $('#' + id).css({ position: 'absolute', left: x, top: y }).show(); };
-            c.GetItemByName = function (name) {
-                var $i = $('#' + id + ' li[data-name="' + name + '"]');
-                return { name: name, SetVisible: function (v) { $i.toggle(v); }, SetText: function (t) { $i.contents().last().replaceWith(t); } };
-            };
-        } else if ($el.is('.dx-treelist')) {
-            c.GetFocusedNodeKey = function () { return $('#' + id + ' tr.dx-focused').attr('data-key') || null; };
-            c.SetFocusedNodeKey = function (key) {
-                var $t = $('#' + id);
-                $t.find('tr.dx-focused').removeClass('dx-focused');
-                $t.find('tr').filter(function () { return $(this).attr('data-key') === key; }).addClass('dx-focused');
-            };
-            c.GetRow = function (key) { return $('#' + id + ' tr').filter(function () { return $(this).attr('data-key') === key; }); };
-            c.PerformCallback = function (args) {
-                load(document.getElementById(id), $('#' + id).data('url'), args, function (html) {
-                    $('#' + id).replaceWith(html);
-                    dx.init(document);
-                });
-            };
-            $.extend(c, $el.data('cp'));
-        } else if ($el.is('.dx-loading')) {
-            c.Show = function () { $('#' + id).show(); };
-            c.Hide = function () { $('#' + id).hide(); };
-        } else {
-            c.GetText = function () { return $('#' + id).val(); };
-        }
-        $el.data('dx', c);
-        window[id] = c;
-        return c;
-    }
-
-    function init(root) {
-        $(root).find('.dx-popup, .dx-menu, .dx-treelist, .dx-loading, [data-ev-keypress]').each(function () {
-            $(this).removeData('dx');
-            control(this);
-            fire(this, 'Init');
-        });
-    }
-
-    $(document)
-        .on('keypress', '[data-ev-keypress]', function (ev) { fire(this, 'KeyPress', { htmlEvent: ev }); })
-        .on('click', '.dx-popup-close', function () { window[$(this).closest('.dx-popup').attr('id')].Hide(); return false; })
-        .on('click', '.dx-menu li', function () {
-            var menu = $(this).closest('.dx-menu').hide()[0];
-            fire(menu, 'ItemClick', { item: { name: $(this).data('name') } });
-        })
-        .on('click', function () { $('.dx-menu').hide(); })
-        .on('click', '.dx-treelist tbody tr', function (ev) {
-            var tl = $(this).closest('.dx-treelist')[0], key = $(this).attr('data-key');
-            if (window[tl.id].GetFocusedNodeKey() !== key) {
-                window[tl.id].SetFocusedNodeKey(key);
-                fire(tl, 'FocusedNodeChanged');
-            }
-            fire(tl, 'NodeClick', { nodeKey: key, htmlEvent: ev });
-        })
-        .on('contextmenu', '.dx-treelist tbody tr', function (ev) {
-            var tl = $(this).closest('.dx-treelist')[0];
-            fire(tl, 'ContextMenu', { objectType: 'Node', objectKey: $(this).attr('data-key'), htmlEvent: ev });
-            return false;
-        });
-
-    return { init: init, fire: fire };
-})(jQuery);
-
-var ASPxClientEdit = {
-    ClearEditorsInContainer: function (container) {
-        $(container || '.dx-popup').find('input[type=text], textarea').val('');
-    }
-};
-
+// VaultExplorer page script: the explorer's handlers of the controls its views render, and its own page logic.
 var vaultExplorer = (function ($) {
     var self = {}, folderMenuGuid = null;
 
-    function url(path) { return (window.vaultExplorerRoot || '/') + path; }
-
-    function parseKey(key) {
+    self.parseKey = function (key) {
         var parts = {};
         (key || '').split('|').forEach(function (p) { var kv = p.split('='); parts[kv[0]] = kv[1]; });
         return parts;
-    }
+    };
 
     function contentType() { return $('#ContentTypeGuid').val() || ''; }
 
     function post(path, data, done) {
-        return $.ajax({ url: url(path), type: 'POST', data: data, traditional: true }).done(done);
+        return $.ajax({ url: path, type: 'POST', data: data, traditional: true }).done(done);
     }
+
+    // The hash as the user wrote it: the browser gives it back percent-encoded.
+    function hash() { return decodeURIComponent(location.hash); }
 
     // Every hash goes through ContentLoader, which keeps the last folder and chooses the view.
     self.navigate = function () {
-        var hash = location.hash;
-        $.get(url('Explorer/ContentLoader'), { hash: hash }).done(function (html) {
+        $.get('/Explorer/ContentLoader', { hash: hash() }).done(function (html) {
             $('#contentLoader').replaceWith(html);
             self.fill();
         });
-        if (hash.length > 1) {
-            post('Explorer/GetEntityNameByHash', { hash: hash.substring(1) }, function (r) {
+        if (location.hash.length > 1) {
+            post('/Explorer/GetEntityNameByHash', { hash: hash().substring(1) }, function (r) {
                 $('#breadcrumbs').html($('<ul>').append($('<li>').text('Top'), $('<li>').text('> ' + (r.success ? r.name : r.message))));
             });
         }
+    };
+
+    // The browser fires no hashchange when the hash stays the same, so that one is reloaded here.
+    self.go = function (hash) {
+        if (location.hash === hash) self.navigate(); else location.hash = hash;
     };
 
     self.fill = function () {
@@ -143,18 +41,17 @@ var vaultExplorer = (function ($) {
             $('#singlePage').load($('#singlePage').data('url'));
             return;
         }
-        $('#splVaultExplorerMain_0').load(url('Explorer/VaultFoldersCallbackPanel'));
+        $('#splVaultExplorerMain_0').load('/Explorer/VaultFoldersCallbackPanel');
         if (type === 'Search') {
-            $('#splVaultExplorerMain_1i0').load(url('Explorer/Search'), { hash: location.hash });
+            $('#splVaultExplorerMain_1i0').load('/Explorer/Search', { hash: hash() });
         } else if (folder) {
-            self.loadFolder(folder, type && type !== 'Folder' ? location.hash : '');
+            self.loadFolder(folder, type && type !== 'Folder' ? hash() : '');
         }
     };
 
     self.loadFolder = function (folderGuid, hash) {
-        $.get(url('Explorer/ItemsRevisionsHead'), { folderGUID: folderGuid, contentTypeGUID: contentType(), hash: hash || '' }).done(function (html) {
+        $.get('/Explorer/ItemsRevisionsHead', { folderGUID: folderGuid, contentTypeGUID: contentType(), hash: hash || '' }).done(function (html) {
             $('#splVaultExplorerMain_1i0').html(html).data('folder', folderGuid);
-            dx.init('#splVaultExplorerMain_1i0');
             if (window.tlItemsRevisions && tlItemsRevisions.GetFocusedNodeKey()) self.getAspects();
         });
     };
@@ -167,7 +64,7 @@ var vaultExplorer = (function ($) {
     self.bindDownloadRevisionLinks = function () {
         $('.link-to-download-revision').off('click').on('click', function () {
             var $a = $(this);
-            $.post($a.data('url'), { revisionGuid: parseKey($a.data('itemrevision-key')).RevisionGuid }).done(function (r) {
+            $.post($a.data('url'), { revisionGuid: self.parseKey($a.data('itemrevision-key')).RevisionGuid }).done(function (r) {
                 if (r.success) window.location = r.url; else alert(r.message);
             });
             return false;
@@ -184,21 +81,21 @@ var vaultExplorer = (function ($) {
     self.tlItemsRevisionsNodeClick = function () { };
 
     self.focusedRevisionGuid = function () {
-        return window.tlItemsRevisions ? parseKey(tlItemsRevisions.GetFocusedNodeKey()).RevisionGuid : null;
+        return window.tlItemsRevisions ? self.parseKey(tlItemsRevisions.GetFocusedNodeKey()).RevisionGuid : null;
     };
 
     self.getAspects = function () {
         var revision = self.focusedRevisionGuid();
-        if (revision) $('#pluginsPane').load(url('Explorer/PluginsPane'), { RevisionGUID: revision });
+        if (revision) $('#pluginsPane').load('/Explorer/PluginsPane', { RevisionGUID: revision });
     };
 
     self.openPlugin = function (link) {
         var $a = $(link);
-        $('#pluginContent').load(url('Explorer/Plugin'), { revisionGuid: $a.data('revision'), pluginName: $a.data('plugin'), contentTypeGuid: $a.data('content-type') });
+        $('#pluginContent').load('/Explorer/Plugin', { revisionGuid: $a.data('revision'), pluginName: $a.data('plugin'), contentTypeGuid: $a.data('content-type') });
     };
 
     self.openRevision = function (guid) {
-        post('Explorer/OpenRevision', { guid: guid }, function (r) {
+        post('/Explorer/OpenRevision', { guid: guid }, function (r) {
             if (r.success) window.location = r.url; else alert(r.message);
         });
     };
@@ -216,9 +113,9 @@ var vaultExplorer = (function ($) {
             var $f = $(this);
             $.post($f.attr('action'), $f.serialize()).done(function (r) {
                 if (r.result !== 'Ok') { alert(r.message); return; }
-                $f.closest('.dx-popup').find('.dx-popup-close').click();
-                location.hash = '#Folder/' + r.guid;
-                self.navigate();
+                pcCreateFolder.Hide();
+                pcEditFolder.Hide();
+                self.go('#Folder/' + r.guid);
             });
             return false;
         })
@@ -244,7 +141,6 @@ var vaultExplorer = (function ($) {
     $(window).on('hashchange', self.navigate);
 
     $(function () {
-        dx.init(document);
         var $open = $('#openDxpLink');
         if ($open.length) self.openRevision($open.data('guid'));
         if ($('#contentLoader').length) {
@@ -302,10 +198,9 @@ function pmFolders_OnItemClick(s, e) {
             break;
         case 'pmiRemoveFolder':
             if (confirm('Remove this folder?')) {
-                $.post((window.vaultExplorerRoot || '/') + 'Explorer/DeleteFolder', { guid: guid }).done(function (r) {
+                $.post('/Explorer/DeleteFolder', { guid: guid }).done(function (r) {
                     if (r.result !== 'Ok') { alert(r.message); return; }
-                    location.hash = r.parentFolderGUID ? '#Folder/' + r.parentFolderGUID : '';
-                    vaultExplorer.navigate();
+                    vaultExplorer.go(r.parentFolderGUID ? '#Folder/' + r.parentFolderGUID : '');
                 });
             }
             break;
@@ -328,9 +223,8 @@ function tlItemsRevisions_onContextMenu(s, e) {
 }
 
 function pmItemRevision_OnItemClick(s, e) {
-    var key = {}, root = window.vaultExplorerRoot || '/';
-    (s.rowKey || '').split('|').forEach(function (p) { var kv = p.split('='); key[kv[0]] = kv[1]; });
-    var done = function (r) { if (!r.success) alert(r.message); else tlItemsRevisions.PerformCallback(); };
+    var key = vaultExplorer.parseKey(s.rowKey);
+    var done = function (r) { if (!r.success) alert(r.message); else vaultExplorer.loadFolder($('#splVaultExplorerMain_1i0').data('folder')); };
     switch (e.item.name) {
         case 'pmiItemRevisionOpenRevision':
             vaultExplorer.openRevision(key.RevisionGuid);
@@ -347,10 +241,10 @@ function pmItemRevision_OnItemClick(s, e) {
             location.hash = '#Revision/' + key.RevisionGuid + '/Full';
             break;
         case 'pmiItemRevisionDeleteItem':
-            if (confirm('Delete this item?')) $.post(root + 'Explorer/DeleteItem', { Guid: key.ItemGuid }).done(done);
+            if (confirm('Delete this item?')) $.post('/Explorer/DeleteItem', { Guid: key.ItemGuid }).done(done);
             break;
         case 'pmiItemRevisionDeleteRevision':
-            if (confirm('Delete this revision?')) $.post(root + 'Explorer/DeleteRevision', { Guid: key.RevisionGuid }).done(done);
+            if (confirm('Delete this revision?')) $.post('/Explorer/DeleteRevision', { Guid: key.RevisionGuid }).done(done);
             break;
     }
 }

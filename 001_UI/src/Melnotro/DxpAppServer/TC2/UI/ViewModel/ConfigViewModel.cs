@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Melnotro.DxpAppServer.TC2.UI.Classes;
-using Melnotro.DxpAppServer.TC2.UI.ConfigStore;
+using Melnotro.NetConfiguration.Classes;
 using Melnotro.Sdk.DxpAppServer;
+using Melnotro.Sdk.DxpAppServer.Web;
 
 namespace Melnotro.DxpAppServer.TC2.UI.ViewModel
 {
@@ -30,9 +32,10 @@ namespace Melnotro.DxpAppServer.TC2.UI.ViewModel
         /// </summary>
         public static List<ConfigViewModel> Create()
         {
-            var service = ConfigStoreClient.Service();
-            var sessionID = ConfigStoreClient.SessionID();
-            var vaultService = ConfigStoreClient.Vault();
+            var service = new TC2WebService(AppsServerConfigWrapper.Instance.TC2ServiceUrl);
+            var sessionID = IDSUtils.CurrentUser().SessionID;
+            var vaultService = new VaultClient(new Uri(AppsServerConfigWrapper.Instance.VaultServiceUrl));
+            vaultService.Login(sessionID);
 
             return service.GetConfigurations(sessionID).Select(c => Load(service, sessionID, vaultService, c)).ToList();
         }
@@ -42,11 +45,7 @@ namespace Melnotro.DxpAppServer.TC2.UI.ViewModel
         /// </summary>
         public static ConfigViewModel LoadByGUID(string guid)
         {
-            var service = ConfigStoreClient.Service();
-            var sessionID = ConfigStoreClient.SessionID();
-            var config = service.GetConfigurations(sessionID).FirstOrDefault(c => c.GUID == guid);
-
-            return config == null ? null : Load(service, sessionID, ConfigStoreClient.Vault(), config);
+            return Create().FirstOrDefault(c => c.GUID == guid);
         }
 
         private static ConfigViewModel Load(TC2WebService service, string sessionID, VaultClient vaultService, CMS_CONFIG config)
