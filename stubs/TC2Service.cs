@@ -58,12 +58,10 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
             get { return data.Value; }
         }
 
-        private static string UserId(string sessionId)
+        private static void CheckSession(string sessionId)
         {
-            var user = IdsStore.SessionUser(sessionId);
-            if (user == null)
+            if (IdsStore.SessionUser(sessionId) == null)
                 throw new UnauthorizedAccessException("Invalid session");
-            return user.UserId;
         }
 
         private static string NewGuid()
@@ -74,7 +72,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public CMS_CONFIG[] GetConfigurations(string sessionId)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 return Data.Configs.ToArray();
         }
@@ -82,7 +80,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void AddConfiguration(string sessionId, CMS_CONFIG config)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 Data.Configs.Add(config);
         }
@@ -90,7 +88,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void UpdateConfiguration(string sessionId, CMS_CONFIG config)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
             {
                 var stored = Data.Configs.First(c => c.GUID == config.GUID);
@@ -102,7 +100,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void DeleteConfiguration(string sessionId, CMS_CONFIG config)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
             {
                 Data.Configs.RemoveAll(c => c.GUID == config.GUID);
@@ -114,7 +112,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public CMS_CONFIGITEM[] GetConfigurationItems(string sessionId, string configGuid)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 return Data.Items.Where(i => i.CONFIGGUID == configGuid).ToArray();
         }
@@ -137,7 +135,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void AddConfigurationItem(string sessionId, CMS_CONFIGITEM item)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 Data.Items.Add(Own(item, item.GUID ?? NewGuid()));
         }
@@ -145,7 +143,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void UpdateConfigurationItem(string sessionId, CMS_CONFIGITEM item)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
             {
                 var index = Data.Items.FindIndex(i => Same(i, item));
@@ -156,7 +154,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void DeleteConfigurationItem(string sessionId, CMS_CONFIGITEM item)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 Data.Items.RemoveAll(i => Same(i, item));
         }
@@ -164,7 +162,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public CMS_CONFIGROLE[] GetConfigurationRoles(string sessionId, string configGuid)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 return Data.Roles.Where(r => r.CONFIGGUID == configGuid).ToArray();
         }
@@ -172,7 +170,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void AddConfigurationRole(string sessionId, CMS_CONFIGROLE role)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 Data.Roles.Add(role);
         }
@@ -180,7 +178,7 @@ namespace Melnotro.DxpAppServer.Service.ConfigStore
         [WebMethod]
         public void DeleteConfigurationRole(string sessionId, CMS_CONFIGROLE role)
         {
-            UserId(sessionId);
+            CheckSession(sessionId);
             lock (Data)
                 Data.Roles.RemoveAll(r => r.CONFIGGUID == role.CONFIGGUID && r.ROLEGUID == role.ROLEGUID);
         }

@@ -31,8 +31,8 @@ var vaultExplorer = (function ($) {
     };
 
     // The browser fires no hashchange when the hash stays the same, so that one is reloaded here.
-    self.go = function (hash) {
-        if (location.hash === hash) self.navigate(); else location.hash = hash;
+    self.go = function (target) {
+        if (location.hash === target) self.navigate(); else location.hash = target;
     };
 
     self.fill = function () {

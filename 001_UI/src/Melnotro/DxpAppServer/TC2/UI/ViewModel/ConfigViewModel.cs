@@ -32,12 +32,7 @@ namespace Melnotro.DxpAppServer.TC2.UI.ViewModel
         /// </summary>
         public static List<ConfigViewModel> Create()
         {
-            var service = new TC2WebService(AppsServerConfigWrapper.Instance.TC2ServiceUrl);
-            var sessionID = IDSUtils.CurrentUser().SessionID;
-            var vaultService = new VaultClient(new Uri(AppsServerConfigWrapper.Instance.VaultServiceUrl));
-            vaultService.Login(sessionID);
-
-            return service.GetConfigurations(sessionID).Select(c => Load(service, sessionID, vaultService, c)).ToList();
+            return Load(c => true);
         }
 
         /// <summary>
@@ -45,7 +40,20 @@ namespace Melnotro.DxpAppServer.TC2.UI.ViewModel
         /// </summary>
         public static ConfigViewModel LoadByGUID(string guid)
         {
-            return Create().FirstOrDefault(c => c.GUID == guid);
+            return Load(c => c.GUID == guid).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Loads only the configurations that match, each with its items and roles.
+        /// </summary>
+        private static List<ConfigViewModel> Load(Func<CMS_CONFIG, bool> match)
+        {
+            var service = new TC2WebService(AppsServerConfigWrapper.Instance.TC2ServiceUrl);
+            var sessionID = IDSUtils.CurrentUser().SessionID;
+            var vaultService = new VaultClient(new Uri(AppsServerConfigWrapper.Instance.VaultServiceUrl));
+            vaultService.Login(sessionID);
+
+            return service.GetConfigurations(sessionID).Where(match).Select(c => Load(service, sessionID, vaultService, c)).ToList();
         }
 
         private static ConfigViewModel Load(TC2WebService service, string sessionID, VaultClient vaultService, CMS_CONFIG config)
