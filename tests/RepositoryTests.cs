@@ -21,6 +21,8 @@ namespace Tests
             var repository = Signed.Repository();
             var guid = repository.CreateFolder("Plain", "", "28E8A24F-56A4-4384-93B1-BEC0FB2687AD", null, null);
             Assert.Null(repository.GetFolderByGUID(guid).FolderParameters.Single(p => p.HRID == Scheme).DefaultValue);
+            var none = repository.CreateFolder("None", "", "28E8A24F-56A4-4384-93B1-BEC0FB2687AD", null, "[NO ITEM NAMING SCHEME]");
+            Assert.Equal("", repository.GetFolderByGUID(none).FolderParameters.Single(p => p.HRID == Scheme).DefaultValue);
 
             repository.UpdateFolder(Library, "Library", null, "8C2D4E6F-1A3B-4C5D-9E7F-0A1B2C3D4E5F", null, "[NO ITEM NAMING SCHEME]");
             Assert.Empty(repository.GetFolderByGUID(Library).FolderParameters);

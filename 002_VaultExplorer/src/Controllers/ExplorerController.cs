@@ -254,7 +254,7 @@ namespace VaultExplorer.Controllers
 			}
 			catch (Exception exception)
 			{
-				return Json(new { success = "Error", message = exception.Message }, JsonRequestBehavior.AllowGet);
+				return Json(new { result = "Error", message = exception.Message }, JsonRequestBehavior.AllowGet);
 			}
 		}
 

@@ -19,8 +19,8 @@ namespace VaultExplorer.Models
         /// </summary>
         private readonly string namingSchemeParam = "$$!NAMING_SCHEME!$$";
         /// <summary>
-        /// The first entry means "no scheme"; UpdateFolder compares against First(), so it has to
-        /// stay first.
+        /// The first entry means "no scheme"; CreateFolder and UpdateFolder compare against First(),
+        /// so it has to stay first.
         /// </summary>
         private List<string> itemNamingSchemeList = new List<string>()
         {
@@ -85,6 +85,12 @@ namespace VaultExplorer.Models
                 Description = Description.Replace("\r\n", string.Empty);
 
             folder.Description = Description;
+
+            // The "no scheme" sentinel is stored as an empty string.
+            if (ItemNamingScheme == itemNamingSchemeList.First())
+            {
+                ItemNamingScheme = string.Empty;
+            }
 
             // The parameter is always added, even when ItemNamingScheme is null or empty.
             folder.FolderParameters.Add(new VaultFolderParameter(NamingSchemeParam,
