@@ -14,7 +14,7 @@ var vaultExplorer = (function ($) {
         return $.ajax({ url: path, type: 'POST', data: data, traditional: true }).done(done);
     }
 
-    // The hash as the user wrote it: the browser gives it back percent-encoded.
+    // The hash as the user wrote it: the browser gives it back percent-encoded, and the search text goes in encoded.
     function hash() { return decodeURIComponent(location.hash); }
 
     // Every hash goes through ContentLoader, which keeps the last folder and chooses the view.
@@ -58,7 +58,7 @@ var vaultExplorer = (function ($) {
 
     self.VaultSearch = function () {
         var text = $.trim($('#tbSearch').val());
-        if (text) location.hash = '#Search/' + text;
+        if (text) location.hash = '#Search/' + encodeURIComponent(text);
     };
 
     self.bindDownloadRevisionLinks = function () {
