@@ -31,12 +31,6 @@ namespace ASP
     ;
     using VaultExplorer.Helper;
     
-    #line 3 "..\..\Views\Explorer\_VaultItemsRevisions.cshtml"
-    using VaultExplorer.ViewModel
-    
-    #line default
-    #line hidden
-    ;
     
     #line 4 "..\..\Views\Explorer\_VaultItemsRevisions.cshtml"
     using VaultExplorer.Enum
@@ -51,7 +45,6 @@ namespace ASP
     #line default
     #line hidden
     ;
-    using Shell = VaultExplorer.Controllers;
     
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Explorer/_VaultItemsRevisions.cshtml")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
@@ -154,7 +147,7 @@ namespace ASP
 
                 settings.PreRender = (sender, e) => {
                     ASPxTreeList tl = (ASPxTreeList)sender;
-                    VaultItemsRevisionsViewModel selectedItemRevision = ((Shell.ExplorerController)this.ViewContext.Controller).GetSelectedItemRevision();
+                    VaultItemsRevisionsViewModel selectedItemRevision = ((ExplorerController)this.ViewContext.Controller).GetSelectedItemRevision();
                     if (selectedItemRevision != null)
                         tl.FocusedNodeKey = selectedItemRevision.GUID;
                 };
