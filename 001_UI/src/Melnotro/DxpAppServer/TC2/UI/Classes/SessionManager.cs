@@ -1,16 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using System.Web.SessionState;
-using ServerSDK = Melnotro.DxpAppServer.Service;
-using NetConfiguration = Melnotro.NetConfiguration;
-using Shell = Melnotro.Stratus.Serializable;
-using Melnotro.Vault;
-using Melnotro.DxpAppServer.Service.ConfigStore;
-using Melnotro.DxpAppServer.TC2.UI.ConfigStore;
-using VaultExplorer;
-using NLog;
 
 
 namespace Melnotro.DxpAppServer.TC2.UI.Classes
