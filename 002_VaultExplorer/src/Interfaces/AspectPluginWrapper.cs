@@ -16,7 +16,7 @@ namespace VaultExplorer.Interfaces
         /// Throws when Instance is unset, so callers get a named error instead of a null
         /// dereference.
         /// </summary>
-        private void CheckInstace()
+        private void CheckInstance()
         {
             if (Instance == null)
             {
@@ -28,7 +28,7 @@ namespace VaultExplorer.Interfaces
         {
             get
             {
-                CheckInstace();
+                CheckInstance();
                 return (string) Instance.GetType().GetProperty("PluginVisibleName").GetValue(Instance, null);
             }
         }
@@ -37,7 +37,7 @@ namespace VaultExplorer.Interfaces
         {
             get
             {
-                CheckInstace();
+                CheckInstance();
                 return (List<string>) Instance.GetType().GetProperty("ContentTypes").GetValue(Instance, null);
             }
         }

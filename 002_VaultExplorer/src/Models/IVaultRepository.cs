@@ -10,8 +10,8 @@ namespace VaultExplorer.Models
         string NamingSchemeParam { get; }
         VaultFolderList FolderList(string Filter);
         VaultFolderTypeList GetFolderTypes();
-        string CreateFolder(string HRID, string Description, string folderTypeGuid, string ParentFoderGuid, string ItemNamingScheme);
-        void UpdateFolder(string GUID, string HRID, string Description, string FolderTypeGuid, string ParentFoderGuid, string ItemNamingScheme);
+        string CreateFolder(string HRID, string Description, string folderTypeGuid, string ParentFolderGuid, string ItemNamingScheme);
+        void UpdateFolder(string GUID, string HRID, string Description, string FolderTypeGuid, string ParentFolderGuid, string ItemNamingScheme);
         void GetParentFolders(string folderGuid, Dictionary<string, string> foldersList);
         VaultFolder GetFolderByGUID(string GUID);
         void DeleteFolderByGuid(string GUID);

@@ -70,13 +70,13 @@ namespace VaultExplorer.Models
         }
 
         public string CreateFolder(string HRID, string Description, string folderTypeGuid,
-                                   string ParentFoderGuid, string ItemNamingScheme)
+                                   string ParentFolderGuid, string ItemNamingScheme)
         {
             var folder = new VaultFolder(HRID, folderTypeGuid, true);
 
             // A root folder gets an empty parent GUID, never null.
-            if (!string.IsNullOrEmpty(ParentFoderGuid))
-                folder.ParentFolderGUID = ParentFoderGuid;
+            if (!string.IsNullOrEmpty(ParentFolderGuid))
+                folder.ParentFolderGUID = ParentFolderGuid;
             else
                 folder.ParentFolderGUID = string.Empty;
 
@@ -103,7 +103,7 @@ namespace VaultExplorer.Models
         }
 
         public void UpdateFolder(string GUID, string HRID, string Description, string FolderTypeGuid,
-                                 string ParentFoderGuid, string ItemNamingScheme)
+                                 string ParentFolderGuid, string ItemNamingScheme)
         {
             VaultFolder folder = GetFolderByGUID(GUID);
 
@@ -248,15 +248,12 @@ namespace VaultExplorer.Models
                 filter.Add(string.Format("CONTENTTYPEGUID='{0}'", contentTypeGuid.Replace("'", "''")));
             }
 
-            VaultItemList lst = null;
-            lst = context.GetItems(string.Join(" AND ", filter),
-                                   new VaultRequestOptions(
-                                       VaultRequestOption.OP_FETCHREVISIONPARAMETERS,
-                                       VaultRequestOption.OP_CONTENTTYPE,
-                                       VaultRequestOption.OP_RETURNPARAMETERCONTENTTYPE,
-                                       VaultRequestOption.OP_LIFECYCLESTATE));
-
-            return lst;
+            return context.GetItems(string.Join(" AND ", filter),
+                                    new VaultRequestOptions(
+                                        VaultRequestOption.OP_FETCHREVISIONPARAMETERS,
+                                        VaultRequestOption.OP_CONTENTTYPE,
+                                        VaultRequestOption.OP_RETURNPARAMETERCONTENTTYPE,
+                                        VaultRequestOption.OP_LIFECYCLESTATE));
         }
 
         public Dictionary<string, string> GetContentTypesDictionary()

@@ -58,7 +58,7 @@ namespace VaultExplorer.ViewModel
                         {
                            // For a folder hit the breadcrumb starts at the folder itself, not at
                            // its parent.
-                           item.FolderColumn = BuildBreadcumbs(folderList, si.GUID, string.Empty);
+                           item.FolderColumn = BuildBreadcrumbs(folderList, si.GUID, string.Empty);
                            item.FolderColumnRedirectKey = "Folder/" + si.GUID;
 
                            item.ContentTypeGUID = GetParamValue(si.Parameters, @"FolderTypeGUID");
@@ -73,7 +73,7 @@ namespace VaultExplorer.ViewModel
                         {
                             item.ItemColumn = si.HRID;
                             item.ItemColumnRedirectKey = "Item/" + si.GUID;
-                            item.FolderColumn = BuildBreadcumbs(folderList, GetParamValue(si.Parameters, @"FolderGUID"),
+                            item.FolderColumn = BuildBreadcrumbs(folderList, GetParamValue(si.Parameters, @"FolderGUID"),
                                                                 string.Empty);
                             item.FolderColumnRedirectKey = "Folder/" + GetParamValue(si.Parameters, @"FolderGUID");
                             item.ContentTypeGUID = GetParamValue(si.Parameters, @"ContentTypeGUID");
@@ -85,7 +85,7 @@ namespace VaultExplorer.ViewModel
                         {
                             item.ItemColumn = si.HRID;
                             item.ItemColumnRedirectKey = "Revision/" + si.GUID;
-                            item.FolderColumn = BuildBreadcumbs(folderList, GetParamValue(si.Parameters, @"FolderGUID"),
+                            item.FolderColumn = BuildBreadcrumbs(folderList, GetParamValue(si.Parameters, @"FolderGUID"),
                                                                 string.Empty);
                             item.FolderColumnRedirectKey = "Folder/" + GetParamValue(si.Parameters, @"FolderGUID");
                             item.ContentTypeGUID = GetParamValue(si.Parameters, @"ContentTypeGUID");
@@ -124,7 +124,7 @@ namespace VaultExplorer.ViewModel
         /// Walks up the parents, putting each HRID plus "\" in front: folder B under A gives
         /// "A\B\". Returns null if the list is null or any GUID on the chain is missing from it.
         /// </summary>
-        private static string BuildBreadcumbs(VaultFolderList folderList, string guid, string path)
+        private static string BuildBreadcrumbs(VaultFolderList folderList, string guid, string path)
         {
             if (folderList == null)
                 return null;
@@ -138,7 +138,7 @@ namespace VaultExplorer.ViewModel
             {
                 if (folder.GUID == guid)
                 {
-                    return BuildBreadcumbs(folderList, folder.ParentFolderGUID, folder.HRID + @"\" + path);
+                    return BuildBreadcrumbs(folderList, folder.ParentFolderGUID, folder.HRID + @"\" + path);
                 }
             }
             return null;

@@ -100,7 +100,7 @@ namespace VaultExplorer.ViewModel
 				        // revision rows leave StateColor null.
 				        var revState = lifeCycles.FirstOrDefault(m => m.GUID == rev.LifeCycleStateGUID);
 
-				        var model_item = new VaultItemsRevisionsViewModel
+				        var revisionViewModel = new VaultItemsRevisionsViewModel
 				                             {
 				                                 GUID =
 				                                     "Type=Revision|ItemGuid=" + item.GUID + "|RevisionGuid=" + rev.GUID,
@@ -114,7 +114,7 @@ namespace VaultExplorer.ViewModel
 				                                 Comment = rev.Comment,
 				                                 ContentTypeGUID = rev.ContentTypeGUID
 				                             };
-				        model.Add(model_item);
+				        model.Add(revisionViewModel);
 				    }
 				}
 			}
