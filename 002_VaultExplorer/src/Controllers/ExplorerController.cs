@@ -9,6 +9,7 @@ using Melnotro.Sdk.DxpAppServer;
 using Melnotro.Sdk.DxpAppServer.Web;
 using Melnotro.DxpAppServer.Shell.Filters;
 using VaultExplorer.Classes;
+using VaultExplorer.Configuration;
 using VaultExplorer.Models;
 using VaultExplorer.ViewModel;
 
@@ -63,7 +64,7 @@ namespace VaultExplorer.Controllers
 				        {
 				            if (ViewBag.Type == "Folder")
 				            {
-				                var cookie = new HttpCookie("VaultExplorer_LastFolderGuid", ViewBag.Guid)
+				                var cookie = new HttpCookie(ExplorerCookies.LastFolderGuid, ViewBag.Guid)
 				                {
 				                    Expires = DateTime.Now.AddDays(30)
 				                };
@@ -75,7 +76,7 @@ namespace VaultExplorer.Controllers
 				                VaultItem vaultItem = _vaultRepository.GetItemByGuid(ViewBag.Guid);
 				                if (vaultItem != null)
 				                {
-				                    var cookie = new HttpCookie("VaultExplorer_LastFolderGuid", vaultItem.FolderGUID)
+				                    var cookie = new HttpCookie(ExplorerCookies.LastFolderGuid, vaultItem.FolderGUID)
 				                    {
 				                        Expires = DateTime.Now.AddDays(30)
 				                    };
@@ -88,7 +89,7 @@ namespace VaultExplorer.Controllers
 				                VaultItemRevision vaultItemRevision = _vaultRepository.GetItemRevisionByGuid(ViewBag.Guid);
 				                if (vaultItemRevision != null)
 				                {
-				                    var cookie = new HttpCookie("VaultExplorer_LastFolderGuid", vaultItemRevision.FolderGUID)
+				                    var cookie = new HttpCookie(ExplorerCookies.LastFolderGuid, vaultItemRevision.FolderGUID)
 				                    {
 				                        Expires = DateTime.Now.AddDays(30)
 				                    };
@@ -541,8 +542,7 @@ namespace VaultExplorer.Controllers
         [HttpPost]
         public ActionResult ShareSave(string objectGuid, string objectType, int sharingLevel, Trustee[] trusteesList, bool applyToChildren)
         {
-            var errors = string.Empty;
-            errors = ShareViewModel.Save(objectGuid, objectType, sharingLevel, trusteesList, applyToChildren, _vaultRepository);
+            var errors = ShareViewModel.Save(objectGuid, objectType, sharingLevel, trusteesList, applyToChildren, _vaultRepository);
 
             var viewModel = new
             {

@@ -551,7 +551,7 @@ namespace Melnotro.DxpAppServer.TC2.UI.Controllers
             {
                 // Errors use the same shape as success, with the message placed in warnings, so
                 // the client can handle both the same way.
-                return Json(new { status = "Error", guid, warnings = string.Join("\n", new[] { ex.Message }) });
+                return Json(new { status = "Error", guid, warnings = ex.Message });
             }
         }    
 
