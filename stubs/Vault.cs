@@ -9,8 +9,6 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using DxpServerSDK;
 using Melnotro.Sdk.DxpAppServer.VaultServiceProxy;
-using Melnotro.Stratus.Serializable;
-using Melnotro.Vault;
 
 namespace Melnotro.Sdk.DxpAppServer.VaultServiceProxy
 {
@@ -480,11 +478,6 @@ namespace Melnotro.Sdk.DxpAppServer
             return new ALU_SearchItem { ObjectClass = objectClass, GUID = guid, HRID = hrid, Parameters = list, LastModifiedAt = modified };
         }
     }
-}
-
-namespace Melnotro.Stratus.Serializable
-{
-    using Melnotro.Sdk.DxpAppServer;
 
     /// <summary>The vault seed file's shape.</summary>
     public class VaultSeed
@@ -499,10 +492,7 @@ namespace Melnotro.Stratus.Serializable
         public List<VaultItemRevisionLink> Links { get; set; }
         public List<TACLEntry> ACL { get; set; }
     }
-}
 
-namespace Melnotro.Vault
-{
     public static class VaultStore
     {
         public static readonly object Sync = new object();

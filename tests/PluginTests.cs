@@ -28,7 +28,7 @@ namespace Tests
         [Fact]
         public void AnAssemblyWithoutAnAspectPluginClassIsSkipped()
         {
-            Assert.Null(PluginAreaBootstrapper.GetPluginInterface(typeof(Melnotro.Vault.VaultStore).Assembly));
+            Assert.Null(PluginAreaBootstrapper.GetPluginInterface(typeof(Melnotro.Sdk.DxpAppServer.VaultStore).Assembly));
         }
     }
 }
